@@ -101,6 +101,13 @@ public class Pausa : MonoBehaviour
 			print("Volver");
 			BotonContinuar();
 		    } 
+		 // Escape pauses: the mirror of BotonContinuar.
+		 if (Input.GetKeyDown(KeyCode.Escape)) 
+		    {
+			gameObject.GetComponent<Canvas>().enabled = true;
+			playerMovement.pausa=true;
+			Time.timeScale=0;
+		    } 
     }
 
 	public void BotonContinuar() 
