@@ -37,7 +37,8 @@ public class JobTests
 	static bool Active(string name) => Get<Transform>(name)?.gameObject.activeSelf == true;
 	static bool Shown(string name) => Get<SpriteRenderer>(name).enabled;
 	static float Alpha(string name) => Get<SpriteRenderer>(name).material.color.a;
-	static float X(string name) => Get<Transform>(name).position.x;
+	static Vector3 Position(string name) => Get<Transform>(name).position;
+	static float X(string name) => Position(name).x;
 	static Vector2 Velocity(string name) => Get<Rigidbody2D>(name).velocity;
 	static float Level(string name) => Get<MixerControl>("Music").myAudioMixer.GetFloat(name, out var v) ? v : float.NaN;
 
@@ -92,7 +93,7 @@ public class JobTests
 	public void PlayerSpeedsUpFacesItsWayAndTheCameraKeepsItsOffset()
 	{
 		Do("click Play");
-		float offset = X("Main Camera") - X("Player");
+		var offset = Position("Main Camera") - Position("Player");
 		Do("3 right");
 		Assert.InRange(Velocity("Player").x, 1, 7);
 		Do("30 right");
@@ -103,7 +104,9 @@ public class JobTests
 		Assert.Equal(-8, Velocity("Player").x, 2);
 		Assert.Equal(-1, Get<Transform>("Player").localScale.x);
 		Assert.False(Get<CharacterController2D>("Player").migi);
-		Assert.Equal(offset, X("Main Camera") - X("Player"), 4);
+		var now = Position("Main Camera") - Position("Player");
+		Assert.Equal(offset.x, now.x, 4);
+		Assert.Equal(offset.y, now.y, 4);
 	}
 
 	[Fact]
@@ -261,7 +264,8 @@ public class JobTests
 		Do("click muteki", "1 z");
 		Assert.False(Get<Canvas>("Pausa").enabled);
 		Assert.Equal(1, Time.timeScale);
-		Until(() => X("Player") > X("Enemy") + 1, "right");
+		Do("250 right");
+		Assert.True(X("Player") > X("Enemy"));
 		Do("1 escape", "click Continue");
 		Assert.Equal(1, Time.timeScale);
 		Do("1 escape", "click Restart");

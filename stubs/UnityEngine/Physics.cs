@@ -22,15 +22,13 @@ namespace UnityEngine
 	public class Collider2D : Behaviour
 	{
 		public bool isTrigger;
-		public Vector2 offset;
 		public Vector2 size = new(1, 1);
 		/// <summary>The box in the world, scaled by the size of the object's scale: left, bottom, right, top.</summary>
 		internal (float x0, float y0, float x1, float y1) Box
 		{
 			get
 			{
-				var s = transform.localScale;
-				var c = transform.position + new Vector3(offset.x * s.x, offset.y * s.y);
+				var (s, c) = (transform.localScale, transform.position);
 				float w = size.x * Math.Abs(s.x) / 2, h = size.y * Math.Abs(s.y) / 2;
 				return (c.x - w, c.y - h, c.x + w, c.y + h);
 			}
