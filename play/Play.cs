@@ -90,8 +90,8 @@ public static class Play
 				+ string.Concat(g.GetComponents<Component>().Select(State)));
 		}
 		var mixer = Engine.All<MixerControl>().FirstOrDefault()?.myAudioMixer;
-		for (int i = 1; mixer != null && i <= 10; i++)
-			Console.Write($"{(i == 1 ? "  mixer:" : "")} Vol_{i:00} {(mixer.GetFloat($"Vol_{i:00}", out var v) ? v : 0)}{(i == 10 ? "\n" : "")}");
+		if (mixer != null)
+			Console.WriteLine("  mixer:" + string.Concat(Enumerable.Range(1, 10).Select(i => mixer.GetFloat($"Vol_{i:00}", out var v) ? $" Vol_{i:00} {v}" : "")));
 	}
 
 	static string State(Component c) => c switch
