@@ -69,11 +69,12 @@ public static class Play
 	/// <summary>A slider's value, an input field's text, or with OBJECT.field a public field of its script.</summary>
 	static void Set(string name, string value)
 	{
-		var g = GameObject.Find(name.Split('.')[0]);
-		if (name.Contains('.'))
+		var parts = name.Split('.');
+		var g = GameObject.Find(parts[0]);
+		if (parts.Length > 1)
 		{
 			var script = g.GetComponent<MonoBehaviour>();
-			var field = script.GetType().GetField(name.Split('.')[1]);
+			var field = script.GetType().GetField(parts[1]);
 			field.SetValue(script, Convert.ChangeType(value, field.FieldType, CultureInfo.InvariantCulture));
 		}
 		else if (g.GetComponent<Slider>() is Slider s) s.value = float.Parse(value, CultureInfo.InvariantCulture);

@@ -83,14 +83,13 @@ namespace UnityEngine
 		internal bool awake, on, started;
 
 		/// <summary>Calls the script's method of that name, if it has one, as the engine sends its messages.</summary>
-		internal void Send(string message, object value = null)
+		internal object Send(string message, object value = null)
 		{
 			var m = GetType().GetMethod(message, Any);
-			m?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : new[] { value }, null);
+			return m?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : new[] { value }, null);
 		}
 		public void StartCoroutine(IEnumerator routine) => Engine.Resume(this, routine);
-		public void StartCoroutine(string methodName) =>
-			StartCoroutine((IEnumerator)GetType().GetMethod(methodName, Any).Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null));
+		public void StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Send(methodName));
 		public static void print(object message) => Debug.Log(message);
 	}
 
