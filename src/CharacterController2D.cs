@@ -61,10 +61,11 @@ public class CharacterController2D : MonoBehaviour
 			if (colliders[i].gameObject != gameObject)
 			{
 				m_Grounded = true;
-				// Fires only on the transition from airborne to grounded, not every step spent
-				// standing.
+				// Fires only on the transition from airborne to grounded, once however many colliders
+				// overlap, not every step spent standing.
 				if (!wasGrounded)
 					OnLandEvent.Invoke();
+				wasGrounded = true;
 			}
 		}
 	}

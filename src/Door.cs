@@ -10,6 +10,7 @@ public class Door : MonoBehaviour
     private PlayerMovement playerMovement;
 	private SpriteRenderer teclaX_;
     private SpriteRenderer aviso; 
+    private bool dentro;
 	void Start()
     {
         teclaX_ = transform.Find ("TeclaX_").gameObject.GetComponent<SpriteRenderer> (); 
@@ -17,15 +18,19 @@ public class Door : MonoBehaviour
         playerMovement = FindObjectOfType<PlayerMovement>();
     }
 
-    void OnTriggerStay2D (Collider2D col) {
-        if (col.gameObject.tag == "Player") {
-            // GetKeyDown is read inside OnTriggerStay2D, which runs on the physics step, so a key
-            // press may be missed on frames without a physics step.
+    void OnTriggerEnter2D (Collider2D col) { if (col.gameObject.tag == "Player") dentro = true; }
+    void OnTriggerExit2D (Collider2D col) { if (col.gameObject.tag == "Player") dentro = false; }
+
+    void Update () {
+        if (dentro) {
+            // GetKeyDown is read in Update while the player is inside, so a press on a frame
+            // without a physics step is not missed.
             if(Input.GetKeyDown(KeyCode.X))
             {
                 aviso.enabled=true;
-                // Each press starts its own timer, so an earlier timer can hide the sprite before
-                // the latest five seconds are up.
+                // A new press restarts the timer, so the sprite stays five seconds from the latest
+                // press.
+                StopAllCoroutines();
                 StartCoroutine(Wait2Hide(5,aviso));
             }
         }

@@ -34,7 +34,8 @@ public class Options : MonoBehaviour
 	if (PlayerPrefs.HasKey("uicolor") == true) 
 	{
 		// BGColor is filled in OnEnable, which runs before Start, so the saved colour is available
-		// here.
+		// here. Its toggle is turned on, so Update keeps that colour.
+		foreach (Toggle t in GetComponentsInChildren<Toggle>()) if (t.name.ToLowerInvariant() == "ui" + BGColor) t.isOn = true;
 		switch (BGColor) 
 		{
 		    case "blue":

@@ -44,6 +44,8 @@ public class Pausa : MonoBehaviour
 		
 	if (PlayerPrefs.HasKey("uicolor") == true) 
 	{
+		// The saved colour's toggle is turned on, so Update keeps that colour.
+		foreach (Toggle t in GetComponentsInChildren<Toggle>()) if (t.name.ToLowerInvariant() == "ui" + BGColor) t.isOn = true;
 		switch (BGColor) 
 		{
 		    case "blue":
@@ -152,6 +154,7 @@ public class Pausa : MonoBehaviour
 	
 	public void BotonMenuPrincipal() 
 	{
+		Time.timeScale = 1;
 		 UnityEngine.SceneManagement.SceneManager.LoadScene("MainMenu");
     }
     

@@ -83,7 +83,7 @@ public class PlayerMovement : MonoBehaviour
         if (Input.GetButtonDown("Jump"))
         {
             // GetButtonDown is true only on the frame of the press, so the request is kept here
-            // until FixedUpdate uses it.
+            // until the next FixedUpdate uses or drops it.
             jump1 = true;
         }
 
@@ -191,6 +191,8 @@ public class PlayerMovement : MonoBehaviour
                 }
                 jump1 = false;
             }
+        // A press that no jump could use is dropped, so it does not fire on landing.
+        jump1 = false;
     }
 
     // Cambio de color del visto bueno //

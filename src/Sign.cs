@@ -6,6 +6,8 @@ public class Sign : MonoBehaviour
 
 	SpriteRenderer teclaX;
 	SpriteRenderer letrero;
+	bool dentro;
+	Coroutine ocultarTeclaX, ocultarLetrero;
 
 	
 	
@@ -21,14 +23,16 @@ public class Sign : MonoBehaviour
 
 	void OnTriggerEnter2D(Collider2D col)
 	{		
-		// Entering shows the X prompt, and it hides after 3 s.
-		if(col.gameObject.tag == "Player") { teclaX.enabled = true; StartCoroutine(Wait2Hide(3f, teclaX)); }		
+		// Entering shows the X prompt, and it hides 3 s after the latest entry.
+		if(col.gameObject.tag == "Player") { teclaX.enabled = true; dentro = true; if (ocultarTeclaX != null) StopCoroutine(ocultarTeclaX); ocultarTeclaX = StartCoroutine(Wait2Hide(3f, teclaX)); }		
 	}
 
-	void OnTriggerStay2D(Collider2D col) { 
-		// X is read only on frames when the player is inside the trigger. The sign text hides
-		// after 5 s.
-		if(col.gameObject.tag == "Player") { if (Input.GetKeyDown(KeyCode.X)) { letrero.enabled = true; StartCoroutine(Wait2Hide(5f, letrero)); }	}			
+	void OnTriggerExit2D(Collider2D col) { if(col.gameObject.tag == "Player") dentro = false; }
+
+	void Update() { 
+		// X is read every frame while the player is inside the trigger, not on the physics step,
+		// so no press is missed. The sign text hides 5 s after the latest press.
+		if(dentro) { if (Input.GetKeyDown(KeyCode.X)) { letrero.enabled = true; if (ocultarLetrero != null) StopCoroutine(ocultarLetrero); ocultarLetrero = StartCoroutine(Wait2Hide(5f, letrero)); }	}			
 	}		
 
 	public IEnumerator Wait2Hide(float seconds, SpriteRenderer sr)

@@ -67,13 +67,16 @@ public class JobTests
 		Do("set SoundVol 0.5", "set SFXVol 0.25", "set Nombre Ana", "click Back");
 		Assert.False(Get<Canvas>("Options").enabled);
 
-		Do("click Play");
+		Do("click Play", "1");
 		Assert.Equal("red", PlayerPrefs.GetString("uicolor"));
+		Assert.Equal(Color.red, Get<Image>("Panel").color);
 		Assert.Equal(0.5f, Get<Slider>("SoundVol").value);
 		Assert.Equal("Ana", Get<InputField>("Nombre").text);
 		Assert.Equal("1", Get<Text>("ItemCountText").text);
 
 		Play.Start();
+		Do("1");
+		Assert.Equal(Color.red, Get<Image>("Panel").color);
 		Assert.Equal(0.25f, Get<Slider>("SFXVol").value);
 		Assert.Equal("Ana", Get<InputField>("Nombre").text);
 		Assert.True(Get<Button>("Minus").interactable);
@@ -133,7 +136,10 @@ public class JobTests
 		Until(() => Velocity("Player").y < 0);
 		Do("1 space", "1");
 		Assert.True(Velocity("Player").y < 0);
-		Do("300", "1 space", "1");
+		Until(() => Velocity("Player").y == 0);
+		Do("5");
+		Assert.Equal(0, Velocity("Player").y);
+		Do("1 space", "1");
 		Assert.InRange(Velocity("Player").y, 7, 8);
 	}
 
@@ -190,6 +196,7 @@ public class JobTests
 		Until(() => X("Player") > 20.5f, "right");
 		Do("10");
 		Assert.True(Shown("TeclaX"));
+		Time.fixedDeltaTime = 0.04f; // physics at half the frame rate: the next frame has no step
 		Do("1 x", "1");
 		Assert.True(Shown("Letrero"));
 		Do("140");
@@ -207,7 +214,9 @@ public class JobTests
 		Do("10", "1 x");
 		Assert.False(Shown("Aviso"));
 		Until(() => X("Player") > 24.5f, "right");
-		Do("10", "1 x");
+		Do("10");
+		Time.fixedDeltaTime = 0.04f; // physics at half the frame rate: the next frame has no step
+		Do("1 x");
 		Assert.True(Shown("Aviso"));
 		Do("240");
 		Assert.True(Shown("Aviso"));
@@ -273,6 +282,7 @@ public class JobTests
 		Assert.Equal(0, X("Player"));
 		Do("1 escape", "click MainMenu");
 		Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+		Assert.Equal(1, Time.timeScale);
 	}
 
 	[Fact]

@@ -70,6 +70,7 @@ namespace UnityEngine
 		public string tag => gameObject.tag;
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
+		public T[] GetComponentsInChildren<T>() => transform.Tree().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToArray();
 	}
 
 	public class Behaviour : Component
@@ -88,8 +89,14 @@ namespace UnityEngine
 			var m = GetType().GetMethod(message, Any);
 			return m?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : new[] { value }, null);
 		}
-		public void StartCoroutine(IEnumerator routine) => Engine.Resume(this, routine);
-		public void StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Send(methodName));
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			Engine.Resume(this, routine);
+			return new Coroutine { routine = routine };
+		}
+		public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Send(methodName));
+		public void StopCoroutine(Coroutine routine) => Engine.waiting.RemoveAll(w => w.routine == routine.routine);
+		public void StopAllCoroutines() => Engine.waiting.RemoveAll(w => w.owner == this);
 		public static void print(object message) => Debug.Log(message);
 	}
 
@@ -116,6 +123,11 @@ namespace UnityEngine
 		public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
 		public Vector3 TransformDirection(Vector3 direction) => direction;
 		internal IEnumerable<GameObject> Tree() => children.SelectMany(c => c.Tree()).Prepend(gameObject);
+	}
+
+	public class Coroutine
+	{
+		internal IEnumerator routine;
 	}
 
 	public class WaitForSeconds
@@ -188,17 +200,18 @@ namespace UnityEngine
 		public const float FrameTime = 0.02f;
 		public static readonly List<GameObject> objects = new();
 		internal static readonly List<GameObject> doomed = new();
-		static readonly List<(MonoBehaviour owner, IEnumerator routine, double at)> waiting = new();
+		internal static readonly List<(MonoBehaviour owner, IEnumerator routine, double at)> waiting = new();
 		static bool building;
 		static double fixedDue;
 
 		public static IEnumerable<T> All<T>() => objects.ToList().SelectMany(g => g.GetComponents<T>());
 		internal static IEnumerable<T> Live<T>() where T : Component => All<T>().Where(c => c.gameObject.activeInHierarchy);
 
-		/// <summary>A new run of the program: time running, no key held, the scene of that index loaded.</summary>
+		/// <summary>A new run of the program: time running, one physics step a frame, no key held, the scene of that index loaded.</summary>
 		public static void Start(int scene)
 		{
 			Time.timeScale = 1;
+			Time.fixedDeltaTime = FrameTime;
 			Application.quitRequested = false;
 			Input.held = Input.before = new KeyCode[0];
 			Load(scene);
@@ -287,8 +300,7 @@ namespace UnityEngine
 			Each("Update");
 			foreach (var w in waiting.ToList())
 			{
-				if (w.owner && w.at > Time.now + 1e-6) continue;
-				waiting.Remove(w);
+				if (w.owner && w.at > Time.now + 1e-6 || !waiting.Remove(w)) continue;
 				if (w.owner) Resume(w.owner, w.routine);
 			}
 			Each("LateUpdate");

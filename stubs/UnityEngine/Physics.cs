@@ -141,6 +141,11 @@ namespace UnityEngine
 				t.gameObject.SendMessage(message, o);
 				o.gameObject.SendMessage(message, t);
 			}
+			foreach (var (t, o) in overlaps.Except(now))
+			{
+				if (t) t.gameObject.SendMessage("OnTriggerExit2D", o);
+				if (o) o.gameObject.SendMessage("OnTriggerExit2D", t);
+			}
 			overlaps = now;
 		}
 
