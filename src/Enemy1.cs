@@ -30,19 +30,17 @@ public class Enemy1 : MonoBehaviour {
 	{	
 	rb2d.velocity = new Vector2(velocity, rb2d.velocity.y);
 	// los pies tocan el suelo
-	string capa = "Ground";
-	var capaMask = LayerMask.GetMask(capa); 
+	var capaMask = LayerMask.GetMask("Ground"); 
 	// The foot probe casts 0.5 units down; no hit means a ledge ahead.
 	colision = Physics2D.Raycast(Pies.position, Pies.TransformDirection(Vector2.down), 0.5f, capaMask);
 		if (colision == false)
 		{
 		velocity = -velocity;
 		// Moving the foot probe to the other side keeps it ahead of the new walking direction.
-		Pies.localPosition = new Vector2(-1.0f*Pies.localPosition.x, -0.24f);
+		Pies.localPosition = new Vector2(-Pies.localPosition.x, -0.24f);
 		}
 	// detecta personaje
-	string Detectar = "Player";
-	var detectaMask = LayerMask.GetMask(Detectar);
+	var detectaMask = LayerMask.GetMask("Player");
 	// The left check takes priority; the right check runs only when nothing is seen on the left.
 	detectaI = Physics2D.Raycast(Malo.position, Malo.TransformDirection(Vector2.left), 2f, detectaMask);
 		if (detectaI == true)  // detecta a la izquierda

@@ -160,8 +160,7 @@ public class PlayerMovement : MonoBehaviour
     private void FixedUpdate()
     {
         // Salto //
-        string GroundString = "Ground";
-        var maskGround = LayerMask.GetMask(GroundString);
+        var maskGround = LayerMask.GetMask("Ground");
         // Grounded means a 0.03-unit ray down from Pies hits the Ground layer. A ground jump sets
         // njump to 1, which allows one air jump.
         if (Physics2D.Raycast(Pies.position, Pies.TransformDirection(Vector2.down), 0.03f, maskGround) && jump1)
@@ -185,7 +184,7 @@ public class PlayerMovement : MonoBehaviour
                 {
                     // The impulse cancels the downward speed and adds 10. For mass 1, vy -4 gets
                     // an impulse of 14 and ends at 10.
-                    rb2d.AddForce(new Vector2(0.0f, 0 - rb2d.velocity.y + 10), ForceMode2D.Impulse);
+                    rb2d.AddForce(new Vector2(0.0f, -rb2d.velocity.y + 10), ForceMode2D.Impulse);
                     njump = 0;
                     ASource.PlayOneShot(JumpSound);
                 }
