@@ -1,4 +1,4 @@
-// One test a job of ../shared/JOBS.md, then the rules that the jobs rest on. Each drives the scenes that play/
+// One test for each thing a player can do, then the rules those rest on. Each drives the scenes that play/
 // builds as a user does: frames with keys held, clicks, set and send.
 using System;
 using System.IO;
